@@ -2,7 +2,7 @@ using Errezetak.Views;
 
 using Xamarin.Forms;
 using Prism.Unity;
-using Microsoft.Practices.Unity;
+using Unity;
 using Errezetak.Business;
 
 namespace Errezetak
@@ -40,6 +40,7 @@ namespace Errezetak
 
             // Must be registered before Manager below, which resolves it from the container.
             Container.RegisterType<IFunctionallity, Functionallity>();
+            Container.RegisterInstance<IStorageService>(DependencyService.Get<IStorageService>());
 
             Manager = new Manager("es",
                                   DependencyService.Get<IStorageService>(),

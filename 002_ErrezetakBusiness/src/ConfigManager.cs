@@ -4,7 +4,7 @@ namespace Errezetak.Business
 	{
 		/// <summary>
 		/// Every request URL is built from this host through URL_BASE, so the scheme and host
-		/// change here only.
+		/// change here only; the environment variable ERREZETAK_DOMAIN points it elsewhere.
 		/// </summary>
 		private const string DOMAIN = "recipes-api.example";
 		private const string URL_BASE = "http://{0}/";
@@ -23,7 +23,7 @@ namespace Errezetak.Business
 		/// </summary>
 		public static string GetServer()
 		{
-			if (string.IsNullOrEmpty(_Server)) _Server = string.Format(URL_BASE, DOMAIN);
+			if (string.IsNullOrEmpty(_Server)) _Server = string.Format(URL_BASE, System.Environment.GetEnvironmentVariable("ERREZETAK_DOMAIN") ?? DOMAIN);
 
 			return _Server;
 		}

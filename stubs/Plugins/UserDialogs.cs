@@ -1,0 +1,42 @@
+// Stand-in for Acr.UserDialogs, which the registry does not serve: the loading dialog and the
+// alerts print one line each to standard output.
+using System;
+using System.Threading.Tasks;
+
+namespace Acr.UserDialogs
+{
+    public interface IProgressDialog : IDisposable
+    {
+    }
+
+    public interface IUserDialogs
+    {
+        IProgressDialog Loading(string title = null);
+        Task AlertAsync(string message, string title = null, string okText = null);
+    }
+
+    public class UserDialogs : IUserDialogs
+    {
+        public static IUserDialogs Instance { get; set; } = new UserDialogs();
+
+        public IProgressDialog Loading(string title = null)
+        {
+            Console.WriteLine("[loading] " + title);
+            return new ProgressDialog();
+        }
+
+        public Task AlertAsync(string message, string title = null, string okText = null)
+        {
+            Console.WriteLine("[alert] " + message);
+            return Task.CompletedTask;
+        }
+
+        class ProgressDialog : IProgressDialog
+        {
+            public void Dispose()
+            {
+                Console.WriteLine("[loading closed]");
+            }
+        }
+    }
+}
