@@ -61,14 +61,11 @@ namespace Errezetak.ViewModels
             // before that throws.
             if ("SearchTerm".Equals(e?.PropertyName))
             {
-                // Clearing the search restores each section's original list by matching IdGroup
-                // against _allGroupCategories.
+                // Clearing the search rebuilds the sections from _allGroupCategories, which may
+                // have gained or lost the favourites section during the search.
                 if (string.IsNullOrEmpty(SearchTerm))
                 {
-                    foreach (var item in Items)
-                    {
-                        item.Items = _allGroupCategories.First(i => i.IdGroup == item.IdGroup).Items;
-                    }
+                    Items = _allGroupCategories.Clone();
                 }
                 else { 
                     // While searching, every section shows the same filtered recipe list,
