@@ -133,7 +133,7 @@ namespace Errezetak.Tests
         static string FindRoot()
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(dir.FullName, "Errezetak.sln"))) dir = dir.Parent;
+            while (!File.Exists(Path.Combine(dir.FullName, "Errezetak.slnx"))) dir = dir.Parent;
             return dir.FullName;
         }
     }
