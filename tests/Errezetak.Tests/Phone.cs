@@ -93,15 +93,11 @@ namespace Errezetak.Tests
         }
 
         /// <summary>
-        /// What the screen showed after a command (null: at start), up to the next command.
+        /// What the app printed at start (0) and after each command (1, 2, ...).
         /// </summary>
-        public static string Screen(string output, string command = null)
+        public static List<string> Screens(string output)
         {
-            string marker = "> " + command + "\n";
-            int start = command == null ? 0 : output.LastIndexOf(marker) + marker.Length;
-            Assert.True(command == null || start >= marker.Length, "no command " + command);
-            int end = output.IndexOf("\n> ", start);
-            return end < 0 ? output.Substring(start) : output.Substring(start, end - start + 1);
+            return ("\n" + output).Split("\n> ").ToList();
         }
 
         /// <summary>
