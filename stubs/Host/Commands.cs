@@ -44,7 +44,7 @@ namespace Errezetak.Host
                     view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
                     return null;
                 case "back":
-                    if (shown.Navigation.ModalStack.Count == 0 && Application.Current.MainPage.Navigation.ModalStack.Count == 0) return "nothing to go back to";
+                    if (Application.Current.MainPage.Navigation.ModalStack.Count == 0) return "nothing to go back to";
                     await Application.Current.MainPage.Navigation.PopModalAsync();
                     return null;
                 default:

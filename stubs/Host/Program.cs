@@ -3,7 +3,6 @@
 // takes typed commands on standard input:
 //   tab N, search WORDS, search, tap N, fav, back, show, quit
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -19,7 +18,7 @@ namespace Errezetak.Host
         {
             Console.OutputEncoding = System.Text.Encoding.UTF8;
             _mainThread = new MainThread();
-            SynchronizationContextSet();
+            System.Threading.SynchronizationContext.SetSynchronizationContext(_mainThread);
             Device.PlatformServices = new PlatformServices(_mainThread);
             DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
             _mainThread.AfterWork = SendAppearing;
@@ -57,8 +56,6 @@ namespace Errezetak.Host
                 return 1;
             }
         }
-
-        static void SynchronizationContextSet() => System.Threading.SynchronizationContext.SetSynchronizationContext(_mainThread);
 
         /// <summary>
         /// The page on top: the last modal page, else the application's main page.

@@ -19,46 +19,33 @@ namespace Errezetak.Host
                 page = tabs.CurrentPage;
             }
             if (page != null)
-                Print(page, "");
+                foreach (var line in Lines(page))
+                    Console.WriteLine(line);
             Console.WriteLine("====");
         }
 
-        static void Print(Element element, string indent)
-        {
-            if (element is VisualElement visual && !visual.IsVisible) return;
-
-            switch (element)
-            {
-                case ListView list:
-                    var cells = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
-                    for (int i = 0; i < cells.Count; i++)
-                        Console.WriteLine(indent + (i + 1) + ". " + string.Join(" | ", Texts(cells[i])));
-                    return;
-                case ViewCell cell:
-                    Print(cell.View, indent);
-                    return;
-            }
-
-            string text = Text(element);
-            if (text != null)
-                Console.WriteLine(indent + text);
-            foreach (var child in ((IElementController)element).LogicalChildren)
-                Print(child, indent);
-        }
-
         /// <summary>
-        /// The visible texts of one list row, in order.
+        /// The visible texts below an element, in order; a list gives a numbered line a row, with
+        /// the texts of its cell.
         /// </summary>
-        static IEnumerable<string> Texts(Element element)
+        static IEnumerable<string> Lines(Element element)
         {
             if (element is VisualElement visual && !visual.IsVisible) yield break;
             if (element is ViewCell cell) element = cell.View;
 
+            if (element is ListView list)
+            {
+                var cells = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+                for (int i = 0; i < cells.Count; i++)
+                    yield return (i + 1) + ". " + string.Join(" | ", Lines(cells[i]));
+                yield break;
+            }
+
             string text = Text(element);
             if (text != null) yield return text;
             foreach (var child in ((IElementController)element).LogicalChildren)
-                foreach (var childText in Texts(child))
-                    yield return childText;
+                foreach (var line in Lines(child))
+                    yield return line;
         }
 
         static string Text(Element element)

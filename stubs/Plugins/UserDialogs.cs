@@ -9,15 +9,9 @@ namespace Acr.UserDialogs
     {
     }
 
-    public interface IUserDialogs
+    public class UserDialogs
     {
-        IProgressDialog Loading(string title = null);
-        Task AlertAsync(string message, string title = null, string okText = null);
-    }
-
-    public class UserDialogs : IUserDialogs
-    {
-        public static IUserDialogs Instance { get; set; } = new UserDialogs();
+        public static UserDialogs Instance { get; } = new UserDialogs();
 
         public IProgressDialog Loading(string title = null)
         {
