@@ -32,7 +32,7 @@ namespace Errezetak.Tests
         }
 
         [Theory]
-        [InlineData(1, "Dificaultad baja", "Adecuado para principiantes")]
+        [InlineData(1, "Dificultad baja", "Adecuado para principiantes")]
         [InlineData(2, "Dificultad media", "Adecuado para usuarios con cierta experiencia")]
         [InlineData(3, "Dificultad alta", "Adecuado para expertos")]
         [InlineData(0, "", "")]

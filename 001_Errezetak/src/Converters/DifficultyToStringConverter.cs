@@ -13,7 +13,7 @@ namespace Errezetak.Converters
             switch ((byte)value)
             {
                 case (byte)DifficultyEnum.Low:
-                    return "Dificaultad baja";
+                    return "Dificultad baja";
                 case (byte)DifficultyEnum.Medium:
                     return "Dificultad media";
                 case (byte)DifficultyEnum.High:
