@@ -13,7 +13,7 @@ namespace Errezetak.Business
 		public const string URL_GET_ERREZETAK = "{0}api/errezetak/GetErrezetak?idCategory={1}&position={2}&number={3}&culture={4}";
 		public const string URL_GET_ERREZETAK_BY_DATE = "{0}api/errezetak/GetErrezetakByDate?date={1}&position={2}&number={3}&culture={4}";
 		public const string URL_SET_CATEGORY = "{0}api/errezetak/SetCategory";
-		public const string URL_SET_RECIPE = "{0}api/errezetak/SetCategory";
+		public const string URL_SET_RECIPE = "{0}api/errezetak/SetRecipe";
 
 		private static string _Server;
 

@@ -141,10 +141,10 @@ namespace Errezetak.Business
 
         public async Task<Category> GetCategory(int idCategory)
         {
-            var category = await GetCategories();
+            await GetCategories();
             // Throws KeyNotFoundException for an unknown id; GetCategories returning null also
             // makes this throw.
-            return category[idCategory];
+            return this._Categories[idCategory];
         }
 
 
@@ -179,6 +179,16 @@ namespace Errezetak.Business
 
                         var result = await client.GetStringAsync(_url);
                         recipes = JsonConvert.DeserializeObject<List<Recipe>>(result);
+                    }
+
+                    // Since a stored update only the changed recipes come back: they take the
+                    // place of their stored copies, and the rest of the stored page stays.
+                    if (lastUpdate > DateTime.MinValue)
+                    {
+                        var changed = recipes;
+                        var stored = await _storage.ReadFileAsync<List<Recipe>>(string.Format("RECIPES-{0}", key)) ?? new List<Recipe>();
+                        recipes = stored.Select(r => changed.FirstOrDefault(c => c.IdErrezeta == r.IdErrezeta) ?? r)
+                            .Concat(changed.Where(c => !stored.Any(r => r.IdErrezeta == c.IdErrezeta))).ToList();
                     }
 
                     _storage.WriteFile<List<Recipe>>(string.Format("RECIPES-{0}", key), recipes);
@@ -287,7 +297,7 @@ namespace Errezetak.Business
             }
 
             var clienthandler = new HttpClient(handler);
-            clienthandler.DefaultRequestHeaders.Add(HttpRequestHeader.AcceptLanguage.ToString(), this._culture);
+            clienthandler.DefaultRequestHeaders.Add("Accept-Language", this._culture);
 
             if (this._functionallity.IncludedExtraRecipes)
                 clienthandler.DefaultRequestHeaders.Add("ExtraSources", "2");

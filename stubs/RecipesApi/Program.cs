@@ -30,9 +30,8 @@ app.MapGet("/api/errezetak/GetCategories", () => Load().Categories);
 app.MapGet("/api/errezetak/GetErrezetakByDate", (HttpRequest request, long date, int position, int number) =>
 {
     bool extraSources = request.Headers.ContainsKey("ExtraSources");
-    // The app stores each reply as the whole page, so date, like culture, filters nothing.
     return Load().Recipes
-        .Where(r => r.Visible)
+        .Where(r => r.Visible && r.ModificationDate > new DateTime(date))
         .Where(r => extraSources || r.Source != (byte)RecipeTypeEnum.Source)
         .OrderBy(r => r.IdErrezeta)
         .Skip(position * number)

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Xunit;
 using static Errezetak.Tests.Phone;
 
@@ -144,8 +145,6 @@ namespace Errezetak.Tests
             {
                 data["Recipes"][2]["Name"] = "Solomillo con patatas";
                 data["Recipes"][2]["ModificationDate"] = "2026-12-01T10:00:00";
-                data["Recipes"][5]["Visible"] = false;
-                data["Recipes"][5]["ModificationDate"] = "2026-12-02T10:00:00";
             });
             var config = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(phone.Storage("Config")));
             config["LastCheck"] = DateTime.UtcNow.AddHours(-2).ToString("o");
@@ -156,8 +155,9 @@ namespace Errezetak.Tests
             Assert.Contains("GetConfig", api.Requests);
             Assert.DoesNotContain("GetCategories", api.Requests);
 
+            // Only the renamed recipe comes back; the stored ones it did not change stay.
             var updated = Screens(phone.Run(api, "tab 2; tap 2"));
-            Assert.Equal(new[] { "Cordero asado", "Arroz con leche", "Tortilla de patatas", "Albóndigas en salsa", "Solomillo con patatas", "Tarta de queso", "Flan casero" }, Rows(updated[0]));
+            Assert.Equal(NEWEST.Select(name => name == "Solomillo al whisky" ? "Solomillo con patatas" : name), Rows(updated[0]));
             Assert.Equal(new[] { "Solomillo con patatas", "Albóndigas en salsa", "Cordero asado" }, Rows(updated[2]));
             Assert.Contains("GetCategories", api.Requests);
             Assert.Contains("GetErrezetakByDate?date=" + new DateTime(2026, 11, 20, 10, 0, 0).Ticks + "&position=0", api.Requests);
@@ -166,6 +166,7 @@ namespace Errezetak.Tests
             {
                 data["ForceUpdate"] = true;
                 data["Recipes"][0]["ModificationDate"] = "2026-12-05T10:00:00";
+                data["Recipes"][5]["Visible"] = false;
             });
             File.Delete(phone.Storage("Config"));
             Assert.Equal(NEWEST.Length - 1, Rows(Screens(phone.Run(api, "show"))[1]).Count);

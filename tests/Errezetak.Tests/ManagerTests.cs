@@ -83,6 +83,7 @@ namespace Errezetak.Tests
             StoreRecipes();
             var manager = NewManager();
             Assert.Equal(new[] { "Navidad", "Postres" }, (await manager.GetCategories()).Select(c => c.Name));
+            Assert.Equal("Postres", (await manager.GetCategory(2)).Name);
             Assert.Equal(new[] { 1, 2 }, (await manager.GetRecipesByCategory(2)).Select(r => r.IdErrezeta));
             Assert.Equal(new[] { 1 }, (await manager.GetRecipesByCategory(1)).Select(r => r.IdErrezeta));
         }
