@@ -19,8 +19,8 @@ namespace Errezetak.Converters
             if ((int)value > 0) {
                 // Minutes are split into hours; for example 135 gives "2h 15m" and 45 gives "45m".
                 TimeSpan cookTime = new TimeSpan(0, (int)value, 0);
-                return cookTime.Hours > 0 ? 
-                    String.Format(LABEL_COOK_TIME, String.Format(LABEL_TIME_HOUR_MINUTES, cookTime.Hours, cookTime.Minutes)) :
+                return cookTime.TotalHours >= 1 ? 
+                    String.Format(LABEL_COOK_TIME, String.Format(LABEL_TIME_HOUR_MINUTES, (int)cookTime.TotalHours, cookTime.Minutes)) :
                     String.Format(LABEL_COOK_TIME, String.Format(LABEL_TIME_MINUTES, cookTime.Minutes));
             }
             // Zero or negative minutes show "-".

@@ -17,9 +17,9 @@ namespace Errezetak.Converters
                 // The minute count is split into hour and minute parts.
                 TimeSpan time = new TimeSpan(0, (int)value, 0);
                 // Hours appear only from 60 minutes up: 135 gives "2h 15m", 45 gives "45m".
-                if (time.Hours > 0)
+                if (time.TotalHours >= 1)
                 {
-                    return string.Format(LABEL_MAKING_TIME, string.Format(LABEL_TIME_HOUR_MINUTES, time.Hours, time.Minutes));
+                    return string.Format(LABEL_MAKING_TIME, string.Format(LABEL_TIME_HOUR_MINUTES, (int)time.TotalHours, time.Minutes));
                 }
                 return string.Format(LABEL_MAKING_TIME, string.Format(LABEL_TIME_MINUTES, time.Minutes));
             }

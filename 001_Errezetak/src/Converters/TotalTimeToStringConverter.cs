@@ -17,9 +17,9 @@ namespace Errezetak.Converters
                 // The minute total is split into hours and remaining minutes.
                 TimeSpan time = new TimeSpan(0, (int)value, 0);
                 // The hour part shows only from 60 minutes: 90 gives "1h 30m", 59 gives "59m".
-                if (time.Hours > 0)
+                if (time.TotalHours >= 1)
                 {
-                    return string.Format(LABEL_TOTAL_TIME, string.Format(LABEL_TIME_HOUR_MINUTES, time.Hours, time.Minutes));
+                    return string.Format(LABEL_TOTAL_TIME, string.Format(LABEL_TIME_HOUR_MINUTES, (int)time.TotalHours, time.Minutes));
                 }
                 else
                 {

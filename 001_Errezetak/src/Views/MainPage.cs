@@ -28,7 +28,7 @@ namespace Errezetak.Views
             if (_lastSubscribed != null)
             {
                 MessagingCenter.Unsubscribe<MainPageViewModel>(_lastSubscribed, "Loaded");
-                MessagingCenter.Unsubscribe<MainPageViewModel>(_lastSubscribed, "Favorite");
+                MessagingCenter.Unsubscribe<RecipeDetailPageViewModel>(_lastSubscribed, "Favorite");
             }
             _lastSubscribed = this;
             MessagingCenter.Subscribe<MainPageViewModel>(this, "Loaded",
