@@ -250,7 +250,7 @@ namespace Errezetak.Business
 
         /// <summary>
         /// Favourites are resolved against recipes already in memory, so recipes must be loaded
-        /// before this runs or the lookup throws.
+        /// before this runs; a favourite that is no longer among them is left out.
         /// </summary>
         public async Task<List<Recipe>> GetFavorites()
         {
@@ -261,7 +261,8 @@ namespace Errezetak.Business
 
                 if (lista != null)
                     foreach (var e in lista)
-                        this._Favourites.Add(e, this._Recipes[e]);
+                        if (this._Recipes.ContainsKey(e))
+                            this._Favourites.Add(e, this._Recipes[e]);
 
             }
             return this._Favourites.Values.ToList();

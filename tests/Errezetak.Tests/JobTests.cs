@@ -97,6 +97,17 @@ namespace Errezetak.Tests
             Assert.Contains("♡ Añadir a favoritas", second[3]);
             Assert.Contains("[Nuevas] | Categorías | Tiempos | Especiales", second[5]);
             Assert.Equal("[]", File.ReadAllText(phone.Storage("FAVOURITES")));
+
+            // A favourite that the server takes away is left out on the next start.
+            phone.Run(api, "tap 5; fav");
+            api.Edit(data =>
+            {
+                data["ForceUpdate"] = true;
+                data["Recipes"][5]["Visible"] = false;
+                data["Recipes"][5]["ModificationDate"] = "2026-12-02T10:00:00";
+            });
+            File.Delete(phone.Storage("Config"));
+            Assert.Contains("[Nuevas] | Categorías | Tiempos | Especiales", phone.Run(api, "show"));
         }
 
         [Fact]
