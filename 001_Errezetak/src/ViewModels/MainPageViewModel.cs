@@ -35,7 +35,7 @@ namespace Errezetak.ViewModels
             set { SetProperty(ref _searchTerm, value); }
         }
 
-        IList<Recipe> _allRecipies;
+        IList<Recipe> _allRecipes;
         List<GroupCategoryModel> _allGroupCategories;
 
         private IList<GroupCategoryModel> _items;
@@ -48,14 +48,14 @@ namespace Errezetak.ViewModels
 
         public MainPageViewModel(INavigationService navigationService, IManager manager)
         {
-            this.PropertyChanged += RecipesPageViewModel_PropertyChanged;
+            this.PropertyChanged += MainPageViewModel_PropertyChanged;
 
             _navigationService = navigationService;
             _manager = manager;
             ItemSelectedCommand = new Command<Object>(OpenItemSelected);
         }
 
-        void RecipesPageViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        void MainPageViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // Items and the two _all fields are only set once LoadAsync has succeeded; a search
             // before that throws.
@@ -72,7 +72,7 @@ namespace Errezetak.ViewModels
                     // replacing its categories or recipes.
                     foreach (var g in Items)
                     {
-                        g.Items = _allRecipies.Where(r => r.Labels.Any(word => word.IndexOf(SearchTerm, StringComparison.CurrentCultureIgnoreCase) >= 0)).ToList(); ;
+                        g.Items = _allRecipes.Where(r => r.Labels.Any(word => word.IndexOf(SearchTerm, StringComparison.CurrentCultureIgnoreCase) >= 0)).ToList();
                     }
                 }
 
@@ -163,7 +163,7 @@ namespace Errezetak.ViewModels
                 _allGroupCategories = groupCategories;
 
                 //Por recetas
-                _allRecipies = _manager.GetRecipes();
+                _allRecipes = _manager.GetRecipes();
 
                 // Not awaited; favourites may arrive after LoadAsync returns.
                 ShowFavorites();
