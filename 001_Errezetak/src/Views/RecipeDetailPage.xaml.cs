@@ -33,15 +33,15 @@ namespace Errezetak.Views
 
         private void RecipeDetailPage_Appearing(object sender, System.EventArgs e)
         {
-            TrackCurrentageEvent();
+            TrackCurrentPageEvent();
         }
 
         private void RecipeDetailPage_CurrentPageChanged(object sender, EventArgs e)
         {
-            TrackCurrentageEvent();
+            TrackCurrentPageEvent();
         }
 
-        private void TrackCurrentageEvent()
+        private void TrackCurrentPageEvent()
         {
             string eventName = "Recipe info";
 
