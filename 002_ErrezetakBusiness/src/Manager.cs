@@ -297,13 +297,13 @@ namespace Errezetak.Business
                 handler.AutomaticDecompression = DecompressionMethods.GZip | DecompressionMethods.Deflate;
             }
 
-            var clienthandler = new HttpClient(handler);
-            clienthandler.DefaultRequestHeaders.Add("Accept-Language", this._culture);
+            var client = new HttpClient(handler);
+            client.DefaultRequestHeaders.Add("Accept-Language", this._culture);
 
             if (this._functionallity.IncludedExtraRecipes)
-                clienthandler.DefaultRequestHeaders.Add("ExtraSources", "2");
+                client.DefaultRequestHeaders.Add("ExtraSources", "2");
 
-            return clienthandler;
+            return client;
         }
 
         /// <summary>
