@@ -41,10 +41,7 @@ namespace Errezetak.Models
             var clone = new List<GroupCategoryModel>();
             foreach (var g in groupCategories)
             {
-                if (g.Items is List<CategoryModel>)
-                    clone.Add(new GroupCategoryModel { Name = g.Name, Items = g.Items, IdGroup = g.IdGroup });
-                else
-                    clone.Add(new GroupCategoryModel { Name = g.Name, Items = g.Items, IdGroup = g.IdGroup });
+                clone.Add(new GroupCategoryModel { Name = g.Name, Items = g.Items, IdGroup = g.IdGroup });
             }
             return clone;
         }
